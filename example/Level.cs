@@ -254,6 +254,7 @@ public class Level {
 
 		ironSights = ray.AddComponent<IronSights>();
 		ironSights.player = pose.transform;
+		ironSights.transPosition = new Vector3(-0.16f, 0.05f, -0.12f);
 		ironSights.crosshair = crossHair;
 		ironSights.reloadController = player;
 		ironSights.rayCast = ray;
