@@ -195,10 +195,12 @@ public class Level {
 		AudioClip shot = Sound("Shot", 0.3f);
 		for (int i = 0; i < 13; i++) ray.AddComponent<AudioSource>().clip = shot;
 
-		// The gun: recoil clips, then the swap and reload clips on its first child
+		// The gun, hidden while aiming, and its animator: recoil clips, then the swap and reload
+		// clips on its first child
 		GameObject gun = Make("Gun", ray);
-		gunAnimation = Animated(gun, Clip("Recoil", 0.2f), Clip("RecoilPistol", 0.2f), Clip("DualPistol1", 0.3f), Clip("DualPistol2", 0.3f), Clip("SniperRecoil", 1.5f));
-		swapAnimation = Animated(Make("Swap", gun), Clip("WeaponSwapNew", 1), Clip("Reload", 1.5f));
+		GameObject animator = Make("Gun Animator", ray);
+		gunAnimation = Animated(animator, Clip("Recoil", 0.2f), Clip("RecoilPistol", 0.2f), Clip("DualPistol1", 0.3f), Clip("DualPistol2", 0.3f), Clip("SniperRecoil", 1.5f));
+		swapAnimation = Animated(Make("Swap", animator), Clip("WeaponSwapNew", 1), Clip("Reload", 1.5f));
 		GameObject pistol = Make("Pistol", gun);
 		GameObject holder = Make("Gun Holder", gun);
 		for (int i = 2; i <= 10; i++) {
@@ -223,7 +225,7 @@ public class Level {
 		At(rifleImages, 8);
 
 		raycast = ray.AddComponent<Raycast>();
-		raycast.animController = gun.transform;
+		raycast.animController = animator.transform;
 		raycast.RecoilAnimController = bowString.transform;
 		raycast.Gun1 = pistol;
 		raycast.gunHolder = holder;

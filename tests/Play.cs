@@ -17,12 +17,28 @@ public static class Play {
 		Engine.buttons.Remove(button);
 	}
 
-	/// <summary>Builds the level with the robot left out and runs its first frame.</summary>
-	public static Level Quiet(string scene = "Game1") {
+	/// <summary>
+	/// Builds the level with the robot left out, calls setup (to set prefs or the device) and runs
+	/// the first frame.
+	/// </summary>
+	public static Level Quiet(string scene = "Game1", System.Action setup = null) {
 		Level level = Level.Build(scene);
 		level.robot.gameObject.SetActive(false);
+		setup?.Invoke();
 		Engine.Run(1);
 		return level;
+	}
+
+	public static Level Quiet(System.Action setup) {
+		return Quiet("Game1", setup);
+	}
+
+	/// <summary>Holds Fire1 until the level has counted that many more shots.</summary>
+	public static void Shoot(Level level, int shots) {
+		int target = level.levelManager.Shots + shots;
+		Engine.buttons.Add("Fire1");
+		for (int i = 0; i < 500 && level.levelManager.Shots < target; i++) Engine.Run(1);
+		Engine.buttons.Remove("Fire1");
 	}
 
 	public static void Finish(Level level) {
