@@ -159,7 +159,8 @@ public class EnemyAI : MonoBehaviour{
 		}
 		//--
 		//--When player hit enemy we damage him for a lot
-		if (Vector3.Distance (Player.position, transform.position) < 5f) {
+		// Only while the enemy still has health: on the frame it explodes it is still near.
+		if (Health > 0f && Vector3.Distance (Player.position, transform.position) < 5f) {
 			// Getting within 5 units destroys the enemy and costs the player 50 health.
 			Health -= 1000f;
 			Player.GetComponent<PlayerController> ().Health-=50;

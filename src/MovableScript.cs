@@ -22,6 +22,7 @@ public class MovableScript : MonoBehaviour {
 	AudioSource doorOpen;
 	//--
 	private bool scoreIncrement=true;
+	private bool hitIncrement=true;
 	private bool canAudioPlay;
 	//--Properties
 	public bool triggered {
@@ -112,7 +113,11 @@ public class MovableScript : MonoBehaviour {
 				}
 			} 
 			//--
-			hit = true;
+			// Raised on the first triggered step only, so Narration acts once per mistake.
+			if (hitIncrement) {
+				hit = true;
+				hitIncrement = false;
+			}
 			//--Move door down
 			if (transform.gameObject.tag != "WeightDoor" && transform.gameObject.tag != "KeepShootDoor") {
 				// Slerp by 5% per physics step eases the door toward y = -0.4 without quite
@@ -151,6 +156,18 @@ public class MovableScript : MonoBehaviour {
 			}
 		}
 		//--
+	}
+	//--
+	//--The weight resting in the door's trigger opens a weight door; taking it out closes it
+	void OnTriggerEnter (Collider col) {
+		if (col.tag == "WeightDoorTrigger") {
+			touched = true;
+		}
+	}
+	void OnTriggerExit (Collider col) {
+		if (col.tag == "WeightDoorTrigger") {
+			touched = false;
+		}
 	}
 	//--
 }

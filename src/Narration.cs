@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public class Narration : MonoBehaviour {
@@ -22,13 +23,34 @@ public class Narration : MonoBehaviour {
 			texts[0] = "oh! Nooooo";
 			texts[1] = string.Empty;
 
+			// The typing still under way is stopped, so the new line is typed alone.
+			StopCoroutine ("AutoType");
 			StartCoroutine ("AutoType");
-			// Resetting the flag makes the rewrite and the coroutine restart run once per mistake
-			// instead of every frame.
+			// MovableScript raises the flag once per mistake; resetting it makes the rewrite and the
+			// coroutine restart run once.
 			firstMistake.hit = false;
 		}
 		Debug.Log (firstMistake.hit);
 
+	}
+
+	/// <summary>
+	/// Types each line of texts into the Text on this object one character at a time, pausing
+	/// between lines and passing over empty or null entries.
+	/// </summary>
+	IEnumerator AutoType () {
+		UnityEngine.UI.Text label = GetComponent<UnityEngine.UI.Text> ();
+		foreach (string line in texts) {
+			if (string.IsNullOrEmpty (line)) {
+				continue;
+			}
+			label.text = string.Empty;
+			foreach (char letter in line) {
+				label.text += letter;
+				yield return new WaitForSeconds (0.05f);
+			}
+			yield return new WaitForSeconds (1.5f);
+		}
 	}
 
 }

@@ -18,12 +18,13 @@ public static class Play {
 	}
 
 	/// <summary>
-	/// Builds the level with the robot left out, calls setup (to set prefs or the device) and runs
-	/// the first frame.
+	/// Builds the level with the robot and the door left out, calls setup (to set prefs or the
+	/// device) and runs the first frame.
 	/// </summary>
 	public static Level Quiet(string scene = "Game1", System.Action setup = null) {
 		Level level = Level.Build(scene);
 		level.robot.gameObject.SetActive(false);
+		level.door.gameObject.SetActive(false);
 		setup?.Invoke();
 		Engine.Run(1);
 		return level;
@@ -44,6 +45,18 @@ public static class Play {
 	public static void Finish(Level level) {
 		level.player.transform.position = new Vector3(0, 0, 26);
 		Engine.Run(2);
+	}
+
+	/// <summary>A blank object, or one with the given components, at a world position.</summary>
+	public static GameObject Put(string name, Vector3 position, params System.Type[] types) {
+		GameObject go = Level.Make(name, null, types);
+		go.transform.position = position;
+		return go;
+	}
+
+	/// <summary>A prefab like an explosion: it removes itself after 5 s.</summary>
+	public static GameObject Explosion() {
+		return Engine.Prefab(Level.Make("Explosion", null, typeof(Destroy)));
 	}
 
 	public static string Text(GameObject root, params int[] path) {
