@@ -164,7 +164,7 @@ public class Level {
 		GameObject button = Make("Button", doorObject, typeof(BoxCollider));
 		button.tag = "Button";
 		button.transform.localPosition = new Vector3(0, 1.8f, -0.3f);
-		button.GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.2f);
+		button.GetComponent<BoxCollider>().size = new Vector3(1, 0.5f, 0.2f);
 		door = doorObject.AddComponent<MovableScript>();
 		door.levelManager = levelManager;
 		door.movingBar = raycast;
