@@ -5,7 +5,6 @@ namespace UnityEngine {
 	public struct Vector2 {
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public static Vector2 zero { get { return new Vector2(0, 0); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
@@ -167,7 +166,6 @@ namespace UnityEngine {
 	public struct Color {
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1) { }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color blue { get { return new Color(0, 0, 1, 1); } }
 		public static Color Lerp(Color a, Color b, float t) {
@@ -193,7 +191,6 @@ namespace UnityEngine {
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-		public static float Abs(float f) { return Math.Abs(f); }
 	}
 
 	/// <summary>The engine's random numbers; InitState makes a run repeatable.</summary>

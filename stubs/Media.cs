@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
 
 	public sealed class AnimationCurve {
 		readonly List<KeyValuePair<float, float>> keys = new List<KeyValuePair<float, float>>();

@@ -17,7 +17,6 @@ namespace UnityEngine {
 		}
 		public static void DestroyObject(Object obj) { Destroy(obj, 0); }
 
-		public static T Instantiate<T>(T original) where T : Object { return Clone(original, null, false); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
 			T copy = Clone(original, null, false);
 			Transform t = (copy as GameObject)?.transform ?? (copy as Component).transform;
@@ -89,7 +88,6 @@ namespace UnityEngine {
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types) {
 			this.name = name;
 			Type transformType = types.Contains(typeof(RectTransform)) ? typeof(RectTransform) : typeof(Transform);
@@ -106,7 +104,6 @@ namespace UnityEngine {
 		/// <summary>In the running scene: not destroyed, and not part of a prefab.</summary>
 		internal bool inScene { get { return !destroyed && !transform.root.gameObject.prefab; } }
 		public void SetActive(bool value) { activeSelf = value; }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Component AddComponent(Type type) {
 			var c = (Component)Activator.CreateInstance(type, true);
@@ -136,7 +133,6 @@ namespace UnityEngine {
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		internal virtual void OnCloned() { }
 	}
@@ -174,7 +170,6 @@ namespace UnityEngine {
 			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			return Engine.StartCoroutine(this, methodName, (IEnumerator)m.Invoke(this, null));
 		}
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, null, routine); }
 		public void StopCoroutine(string methodName) {
 			foreach (Coroutine c in Engine.coroutines) {
 				if (c.owner == this && c.method == methodName) c.done = true;

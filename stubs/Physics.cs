@@ -45,7 +45,6 @@ namespace UnityEngine {
 	public struct RaycastHit {
 		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
-		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
 		public Rigidbody rigidbody { get { return collider?.attachedRigidbody; } }
 		public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider?.transform; } }
@@ -67,7 +66,7 @@ namespace UnityEngine {
 				if (Enter(c.Min, c.Max, origin, dir, out float dist, out Vector3 normal) && dist <= best) {
 					best = dist;
 					found = true;
-					hitInfo = new RaycastHit { point = origin + dir * dist, normal = normal, distance = dist, collider = c };
+					hitInfo = new RaycastHit { point = origin + dir * dist, normal = normal, collider = c };
 				}
 			}
 			return found;

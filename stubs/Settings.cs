@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum KeyCode { None, B, R, LeftShift, Alpha1, Alpha2 }
+	public enum KeyCode { B, LeftShift, Alpha2 }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch {
@@ -45,14 +45,12 @@ namespace UnityEngine {
 	public static class Screen {
 		public static int width { get; private set; }
 		public static int height { get; private set; }
-		public static bool fullScreen { get; private set; }
 		/// <summary>The modes the display offers; the host may set them.</summary>
 		public static Resolution[] resolutions { get; set; }
 		public static Resolution currentResolution { get { return new Resolution(width, height); } }
 		public static void SetResolution(int width, int height, bool fullscreen) {
 			Screen.width = width;
 			Screen.height = height;
-			fullScreen = fullscreen;
 		}
 		internal static void Reset() {
 			resolutions = new[] { new Resolution(1280, 720), new Resolution(1600, 900), new Resolution(1920, 1080) };

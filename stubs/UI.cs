@@ -87,9 +87,7 @@ namespace UnityEngine.UI {
 }
 
 namespace UnityEngine.EventSystems {
-	public class PointerEventData {
-		public Vector2 position { get; set; }
-	}
+	public class PointerEventData { }
 	public interface IPointerDownHandler {
 		void OnPointerDown(PointerEventData eventData);
 	}
@@ -105,9 +103,7 @@ namespace UnityEngine.SceneManagement {
 	public struct Scene {
 		public string name { get; internal set; }
 	}
-	public class AsyncOperation {
-		public bool isDone { get { return true; } }
-	}
+	public class AsyncOperation { }
 	/// <summary>Loading makes the named scene active; its objects are not built.</summary>
 	public static class SceneManager {
 		static string active = "";
