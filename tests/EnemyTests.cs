@@ -220,11 +220,14 @@ public class EnemyTests {
 		turret.Player = level.player;
 		turret.Explosion = Play.Explosion();
 		Level.Make("Gun", mount, typeof(BoxCollider)).tag = "Turret";
-		TestTurretController turret2 = Turret2(new Vector3(-3, 0, 12));
+		TestTurretController turret2 = Turret2(new Vector3(0, 1.5f, 9));
 		Engine.Run(1);
 		Play.Shoot(level, 1);
 		Assert.Equal(90f, turret.health);
 		Assert.True(Vector3.Dot(turret.transform.forward, -Vector3.forward) > 0.95f);
+		mount.transform.position = new Vector3(5, 1.8f, 6);
+		Play.Shoot(level, 1);
+		Assert.Equal(30f, turret2.health);
 		turret.health = -1;
 		turret2.health = -1;
 		Engine.Run(5);
