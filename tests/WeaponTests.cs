@@ -206,6 +206,22 @@ public class WeaponTests {
 	}
 
 	[Fact]
+	public void J12_BowOnTheTouchFireButton() {
+		Level level = Play.Quiet(() => {
+			PlayerPrefs.SetInt("PresentWeapon", 6);
+			SystemInfo.deviceType = DeviceType.Handheld;
+		});
+		level.fireButton.OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+		Engine.Run(45);
+		Assert.True(level.raycast.bowCanShoot);
+		Assert.False(level.fireButton.ShootDown);
+		level.fireButton.OnPointerUp(new UnityEngine.EventSystems.PointerEventData());
+		Engine.Run(1);
+		Assert.Equal(1, level.levelManager.Shots);
+		Assert.False(level.fireButton.ShootUp);
+	}
+
+	[Fact]
 	public void J12_SniperRecoilBlocksASwap() {
 		Level level = Play.Quiet(() => PlayerPrefs.SetInt("PresentWeapon", 10));
 		Play.Shoot(level, 1);
