@@ -251,11 +251,7 @@ public class LevelTests {
 	[InlineData("Game2", 5, 1, 4)]
 	[InlineData("Game3", 0, 1, 6)]
 	public void J5_StarsFollowTheScenesObjectives(string scene, int kills, int weaponLevel, int stars) {
-		PlayerPrefs.DeleteAll();
-		Level level = Level.Build(scene);
-		level.robot.gameObject.SetActive(false);
-		PlayerPrefs.SetInt("Weapon2", weaponLevel);
-		Engine.Run(1);
+		Level level = Play.Quiet(scene, () => PlayerPrefs.SetInt("Weapon2", weaponLevel));
 		level.levelManager.Kills += kills;
 		if (scene == "Game3") level.levelManager.headShots = kills;
 		Play.Finish(level);
@@ -278,10 +274,7 @@ public class LevelTests {
 		Play.Finish(level);
 		Assert.Equal(40, level.levelManager.Score);
 
-		level = Level.Build();
-		level.robot.gameObject.SetActive(false);
-		PlayerPrefs.SetInt("XP", 900);
-		Engine.Run(1);
+		level = Play.Quiet(() => PlayerPrefs.SetInt("XP", 900));
 		level.levelManager.Score = 1000;
 		Play.Finish(level);
 		// 900 + 1299 XP: level 1 costs 500 and level 2 1000, leaving 699.
@@ -307,10 +300,7 @@ public class LevelTests {
 
 	[Fact]
 	public void J7_PlayerHealth() {
-		Level level = Level.Build();
-		level.robot.gameObject.SetActive(false);
-		PlayerPrefs.SetInt("Quality", 3);
-		Engine.Run(1);
+		Level level = Play.Quiet(() => PlayerPrefs.SetInt("Quality", 3));
 		PlayerController pc = level.playerController;
 		BlurOptimized blur = level.camera.GetComponent<BlurOptimized>();
 		Assert.False(blur.enabled);
