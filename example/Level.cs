@@ -44,6 +44,11 @@ public class Level {
 		return t.gameObject;
 	}
 
+	/// <summary>The text of the Text at an index path below root.</summary>
+	public static string Text(GameObject root, params int[] path) {
+		return At(root, path).GetComponent<Text>().text;
+	}
+
 	public static GameObject Make(string name, GameObject parent, params Type[] types) {
 		var go = new GameObject(name, types);
 		if (parent != null) go.transform.SetParent(parent.transform, false);

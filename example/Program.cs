@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Plays one level on the engine stand-in: the scene "Game1", or the one named by the first
@@ -30,10 +29,6 @@ public static class Program {
 		}
 	}
 
-	static string Text(GameObject root, params int[] path) {
-		return Level.At(root, path).GetComponent<Text>().text;
-	}
-
 	public static string State(Level level) {
 		LevelManager lm = level.levelManager;
 		Raycast gun = level.raycast;
@@ -43,8 +38,8 @@ public static class Program {
 		if (lm.finished) {
 			GameObject f = level.finishScreen;
 			int stars = new[] { lm.Star1, lm.Star2, lm.Start3 }.Count(s => s.gameObject.activeSelf);
-			state += "\n" + Text(f, 0) + ": score " + Text(f, 1, 0) + ", kills " + Text(f, 8, 2, 2) + ", shots " + Text(f, 8, 3, 2)
-				+ ", time " + Text(f, 8, 4, 2) + ", stars " + stars + ", SP " + Text(f, 8, 1, 2);
+			state += "\n" + Level.Text(f, 0) + ": score " + Level.Text(f, 1, 0) + ", kills " + Level.Text(f, 8, 2, 2) + ", shots " + Level.Text(f, 8, 3, 2)
+				+ ", time " + Level.Text(f, 8, 4, 2) + ", stars " + stars + ", SP " + Level.Text(f, 8, 1, 2);
 		}
 		return state;
 	}

@@ -128,7 +128,7 @@ public class DoorTests {
 		Engine.Run(2);
 		Assert.True(level.playerController.Health <= -900);
 		Assert.True(level.levelManager.finished);
-		Assert.Equal("Failed", Play.Text(level.finishScreen, 0));
+		Assert.Equal("Failed", Level.Text(level.finishScreen, 0));
 
 		level = Play.Quiet();
 		block = Play.Put("Obstacle", new Vector3(0, 0, 40), typeof(BoxCollider));

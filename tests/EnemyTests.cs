@@ -19,7 +19,7 @@ public class EnemyTests {
 	}
 
 	static string NewestKill(Level level) {
-		return Play.Text(level.killCounter.transform.GetChild(0).gameObject, 0, 0);
+		return Level.Text(level.killCounter.transform.GetChild(0).gameObject, 0, 0);
 	}
 
 	[Fact]

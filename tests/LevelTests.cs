@@ -19,8 +19,8 @@ public class LevelTests {
 		LevelManager lm = level.levelManager;
 		Assert.Equal(500, lm.Score);
 		Assert.Equal(4, lm.Kills);
-		Assert.Equal("Perform 6 kills", Play.Text(level.pauseMenu, 3, 0));
-		Assert.Equal("Complete test in 2:00 Minutes", Play.Text(level.finishScreen, 8, 0, 2, 0));
+		Assert.Equal("Perform 6 kills", Level.Text(level.pauseMenu, 3, 0));
+		Assert.Equal("Complete test in 2:00 Minutes", Level.Text(level.finishScreen, 8, 0, 2, 0));
 		Assert.False(level.pauseMenu.activeSelf);
 		Assert.False(level.finishScreen.activeSelf);
 		Assert.False(lm.Star1.gameObject.activeSelf);
@@ -45,9 +45,9 @@ public class LevelTests {
 	public void J1_ObjectivesFollowTheSceneName(string scene, string first, string third) {
 		Level level = Level.Build(scene);
 		Engine.Run(1);
-		Assert.Equal(first, Play.Text(level.pauseMenu, 3, 0));
-		Assert.Equal(third, Play.Text(level.pauseMenu, 5, 0));
-		Assert.Equal(first, Play.Text(level.finishScreen, 8, 0, 0, 0));
+		Assert.Equal(first, Level.Text(level.pauseMenu, 3, 0));
+		Assert.Equal(third, Level.Text(level.pauseMenu, 5, 0));
+		Assert.Equal(first, Level.Text(level.finishScreen, 8, 0, 0, 0));
 	}
 
 	[Fact]
@@ -191,20 +191,20 @@ public class LevelTests {
 		Assert.Equal(0, Time.timeScale);
 		GameObject f = level.finishScreen;
 		Assert.True(f.activeSelf);
-		Assert.Equal("Passed", Play.Text(f, 0));
+		Assert.Equal("Passed", Level.Text(f, 0));
 		// Finished just after one second: a time bonus of 298.
 		Assert.Equal(298, lm.Score);
-		Assert.Equal("298", Play.Text(f, 1, 0));
-		Assert.Equal("3", Play.Text(f, 8, 2, 2));
-		Assert.Equal("0", Play.Text(f, 8, 3, 2));
-		Assert.Equal("0:1", Play.Text(f, 8, 4, 2));
-		Assert.Equal("1", Play.Text(f, 8, 5, 2));
-		Assert.Equal("100%", Play.Text(f, 8, 6, 2));
+		Assert.Equal("298", Level.Text(f, 1, 0));
+		Assert.Equal("3", Level.Text(f, 8, 2, 2));
+		Assert.Equal("0", Level.Text(f, 8, 3, 2));
+		Assert.Equal("0:1", Level.Text(f, 8, 4, 2));
+		Assert.Equal("1", Level.Text(f, 8, 5, 2));
+		Assert.Equal("100%", Level.Text(f, 8, 6, 2));
 		// Stars for 3 kills and no hit, none for the weapon: SP 2 * 10 + 298 / 2 + 1.
 		Assert.True(lm.Star1.gameObject.activeSelf);
 		Assert.False(lm.Star2.gameObject.activeSelf);
 		Assert.True(lm.Start3.gameObject.activeSelf);
-		Assert.Equal("170", Play.Text(f, 8, 1, 2));
+		Assert.Equal("170", Level.Text(f, 8, 1, 2));
 		Assert.Equal(298, PlayerPrefs.GetInt("Score"));
 		Assert.Equal(2, PlayerPrefs.GetInt("Stars"));
 		Assert.Equal(5, PlayerPrefs.GetInt("Level1Stars"));
@@ -234,9 +234,9 @@ public class LevelTests {
 		level.playerController.Health = 0;
 		Engine.Run(2);
 		GameObject f = level.finishScreen;
-		Assert.Equal("Failed", Play.Text(f, 0));
-		Assert.Equal("0", Play.Text(f, 1, 0));
-		Assert.Equal("0", Play.Text(f, 8, 1, 2));
+		Assert.Equal("Failed", Level.Text(f, 0));
+		Assert.Equal("0", Level.Text(f, 1, 0));
+		Assert.Equal("0", Level.Text(f, 8, 1, 2));
 		Assert.False(PlayerPrefs.HasKey("Score"));
 		Assert.False(PlayerPrefs.HasKey("UnlockedLevel"));
 		Assert.True(PlayerPrefs.HasKey("Shots"));

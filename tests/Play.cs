@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>Input and lookups the tests share.</summary>
 public static class Play {
@@ -57,9 +56,5 @@ public static class Play {
 	/// <summary>A prefab like an explosion: it removes itself after 5 s.</summary>
 	public static GameObject Explosion() {
 		return Engine.Prefab(Level.Make("Explosion", null, typeof(Destroy)));
-	}
-
-	public static string Text(GameObject root, params int[] path) {
-		return Level.At(root, path).GetComponent<Text>().text;
 	}
 }
