@@ -48,6 +48,7 @@ public class Movement : MonoBehaviour {
 		} else {
 			input = joyStick.InputDirection;
 			runInput = runButton.isRunnning;
+			FreeCameraJoy.ironsightsPressed = ironSights.pressed;
 		}
 		// A shot starts the run timer; running is allowed again once it passes a second.
 		if (timeCheck) {

@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using Xunit;
 
 public class TouchTests {
-	static Touch Finger(int id, float x, float y, TouchPhase phase) {
+	internal static Touch Finger(int id, float x, float y, TouchPhase phase) {
 		return new Touch { fingerId = id, position = new Vector2(x, y), phase = phase };
 	}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
 
@@ -291,5 +292,26 @@ public class WeaponTests {
 		Engine.Run(5);
 		Assert.True(onTarget < 60);
 		Assert.InRange(level.rightStick.sensitivityMultiplier, 78, 80);
+	}
+
+	[Fact]
+	public void J13_TouchLookTurnsByTheAimingSensitivityWhileAiming() {
+		Level level = Play.Quiet(() => SystemInfo.deviceType = DeviceType.Handheld);
+		System.Func<float> drag = () => {
+			float before = level.rightStick.tempDir.y;
+			Engine.touches = new[] { TouchTests.Finger(1, 1500, 500, TouchPhase.Began) };
+			Engine.Run(1);
+			Engine.touches = new[] { TouchTests.Finger(1, 1550, 500, TouchPhase.Moved) };
+			Engine.Run(1);
+			Engine.touches = new[] { TouchTests.Finger(1, 1550, 500, TouchPhase.Ended) };
+			Engine.Run(1);
+			return level.rightStick.tempDir.y - before;
+		};
+		level.levelManager.IronSightButton.GetComponent<Button>().onClick.Invoke();
+		Engine.Run(1);
+		Assert.Equal(2.5f, drag(), 3);
+		level.levelManager.IronSightButton.GetComponent<Button>().onClick.Invoke();
+		Engine.Run(1);
+		Assert.Equal(5f, drag(), 3);
 	}
 }
