@@ -107,7 +107,7 @@ public class EnemyAI : MonoBehaviour{
 						}
 
 
-						TurrentMain.transform.localRotation = Quaternion.Euler (TurrentMain.transform.localRotation.x, rotation, TurrentMain.transform.localRotation.z);
+						TurrentMain.transform.localRotation = Quaternion.Euler (TurrentMain.transform.localEulerAngles.x, rotation, TurrentMain.transform.localEulerAngles.z);
 						//--In one sequence sirena animation works in another it stops
 						if (timer < 50f) {
 							transform.GetChild (0).GetComponent<Animation> ().CrossFade ("back");

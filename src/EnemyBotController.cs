@@ -102,6 +102,7 @@ public class EnemyBotController : MonoBehaviour {
 	//--
 	//--Raycast that sees if player is in sight
 	void CanShoot(){
+		canShoot = false;
 		if (Physics.Raycast (rayStartPos, frd, out hit, 1500)) {
 			if (hit.transform.tag == "Player") {
 				if (Health > 0f) {
@@ -119,8 +120,6 @@ public class EnemyBotController : MonoBehaviour {
 				}
 
 			} else {
-				// canShoot is only cleared when the ray hits something other than the player; a
-				// ray that hits nothing leaves it unchanged.
 				canShoot = false;
 			}
 		}

@@ -80,13 +80,13 @@ public class FreeCameraJoy : MonoBehaviour {
                         int px = (int)(initTouch.y - touch[i-1].position.y);
                         int py = (int)(initTouch.x - touch[i-1].position.x);
                     if(!ironsightsPressed) {    
-                        // ScreenHeight/Screen.height is integer division: 1 when equal, 2 at the
-                        // halved resolution, 0 if the screen grows taller.
-                        tempDir.x += px * sensitivity* sensitivityMultiplierAd * (ScreenHeight/Screen.height) * Time.deltaTime;
-                        tempDir.y -= py * sensitivity* sensitivityMultiplierAd * (ScreenHeight/Screen.height) * Time.deltaTime;
+                        // ScreenHeight/Screen.height is taken as a float: 1 when equal, 2 at the
+                        // halved resolution.
+                        tempDir.x += px * sensitivity* sensitivityMultiplierAd * ((float)ScreenHeight/Screen.height) * Time.deltaTime;
+                        tempDir.y -= py * sensitivity* sensitivityMultiplierAd * ((float)ScreenHeight/Screen.height) * Time.deltaTime;
                     }else {
-                        tempDir.x += px * aimingSentive* sensitivityMultiplierAd * (ScreenHeight/Screen.height) * Time.deltaTime;
-                        tempDir.y -= py * aimingSentive* sensitivityMultiplierAd * (ScreenHeight/Screen.height) * Time.deltaTime;
+                        tempDir.x += px * aimingSentive* sensitivityMultiplierAd * ((float)ScreenHeight/Screen.height) * Time.deltaTime;
+                        tempDir.y -= py * aimingSentive* sensitivityMultiplierAd * ((float)ScreenHeight/Screen.height) * Time.deltaTime;
                     }
                     // Pitch is limited to 80 degrees up or down; yaw is not limited.
                     tempDir.x = Mathf.Clamp(tempDir.x,-80,80);

@@ -405,9 +405,9 @@ public class LevelManager : MonoBehaviour
 
 		soundSlider = pauseMenu.transform.GetChild(6).GetChild(4).GetChild(0).GetComponent<Slider>();
 		// The saved volume is the slider value divided by 50, so a saved 1 shows as 50 on the
-		// slider. The listener volume is given the raw slider value.
+		// slider. The listener volume is given the saved value.
 		soundSlider.value = PlayerPrefs.GetFloat("Volume", 1f) * 50;
-		AudioListener.volume = soundSlider.GetComponent<Slider>().value;
+		AudioListener.volume = soundSlider.GetComponent<Slider>().value/50f;
 		soundSlider.onValueChanged.AddListener((float f)=>
 			{
 				SoundVolumeChanged();
@@ -1031,7 +1031,7 @@ public class LevelManager : MonoBehaviour
 	public void SoundVolumeChanged()
 	{
 		PlayerPrefs.SetFloat("Volume", soundSlider.value/50f);
-		AudioListener.volume = soundSlider.GetComponent<Slider>().value;
+		AudioListener.volume = soundSlider.GetComponent<Slider>().value/50f;
 	}
 
 	public void OnQualityChanged()

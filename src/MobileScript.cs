@@ -9,9 +9,8 @@ public class MobileScript : MonoBehaviour
     {
         if (SystemInfo.deviceType != DeviceType.Desktop)
         {
-            // PlayerPrefs.GetInt returns 0 for a missing key, so an unsaved size passes 0 by 0
-            // here.
-            Screen.SetResolution(PlayerPrefs.GetInt("ScreenWidth"), PlayerPrefs.GetInt("ScreenHeight"), true);
+            // An unsaved size keeps the current one.
+            Screen.SetResolution(PlayerPrefs.GetInt("ScreenWidth", Screen.width), PlayerPrefs.GetInt("ScreenHeight", Screen.height), true);
         }
     }
 

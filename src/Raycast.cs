@@ -650,6 +650,10 @@ public class Raycast : MonoBehaviour {
                                         main.startRotation = Random.Range(0, 360);
                                         muzzleFlash.Play();
                                     }
+                                    if (ironSight.GetComponent<IronSights>().pressed == false)
+                                    {
+                                        bulletTrail.Play();
+                                    }
                                 }
 
                                 if (unlockedGunsNo != 6)

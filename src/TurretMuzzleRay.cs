@@ -30,6 +30,7 @@ public class TurretMuzzleRay : MonoBehaviour {
 	void FixedUpdate () {
 		shootTime += 40f * Time.deltaTime;
 		forward = transform.forward;
+		MuzzleFlash.transform.GetComponent<UnityEngine.UI.Image> ().enabled = false;
 		//--Raycast that hits player
 		if (Physics.Raycast (transform.position, forward, out hit, 100f)) {
 			// Matches by object name, not tag, so the player object must be named exactly
@@ -45,8 +46,7 @@ public class TurretMuzzleRay : MonoBehaviour {
 
 					shootTime = 0f;
 				} else {
-					// The flash stays visible only between a shot and the next physics step
-					// without a shot.
+					// The flash stays visible only between a shot and the next physics step.
 					MuzzleFlash.transform.GetComponent<UnityEngine.UI.Image> ().enabled = false;
 				}
 				// Recoil cross-fades on every step the ray sees the player, whether or not a shot

@@ -144,6 +144,10 @@ public class CutSceneTests {
 		MobileScript mobile = Level.Make("Mobile", null).AddComponent<MobileScript>();
 		Engine.Run(1);
 		Assert.Equal(2340, Screen.width);
+		PlayerPrefs.DeleteAll();
+		Level.Make("Mobile", null).AddComponent<MobileScript>();
+		Engine.Run(1);
+		Assert.Equal(2340, Screen.width);
 		mobile.MenuLoad();
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 		Assert.Equal(1, PlayerPrefs.GetInt("CutScene"));

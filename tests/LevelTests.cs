@@ -29,7 +29,7 @@ public class LevelTests {
 		Assert.Equal(new[] { "1280x720", "1600x900", "1920x1080" }, lm.resolutionList.options.ConvertAll(o => o.text));
 		Assert.Equal(2, lm.resolutionList.value);
 		Assert.Equal(0.8f, Level.At(level.pauseMenu, 6, 1, 0).GetComponent<Slider>().value, 3);
-		Assert.Equal(25f, AudioListener.volume);
+		Assert.Equal(0.5f, AudioListener.volume);
 		Assert.Equal(3, QualitySettings.GetQualityLevel());
 		Assert.False(Level.At(level.pauseMenu, 6, 5, 0).GetComponent<Toggle>().isOn);
 		Assert.False(level.camera.GetComponent<Antialiasing>().enabled);
@@ -162,7 +162,7 @@ public class LevelTests {
 		Assert.Equal(0.1f, PlayerPrefs.GetFloat("Music"));
 		Level.At(level.pauseMenu, 6, 4, 0).GetComponent<Slider>().value = 40;
 		Assert.Equal(0.8f, PlayerPrefs.GetFloat("Volume"));
-		Assert.Equal(40, AudioListener.volume);
+		Assert.Equal(0.8f, AudioListener.volume);
 		Level.At(level.pauseMenu, 6, 2, 0).GetComponent<Slider>().value = 4;
 		Assert.Equal(4, PlayerPrefs.GetInt("Quality"));
 		Assert.Equal(4, QualitySettings.GetQualityLevel());

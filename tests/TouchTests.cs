@@ -38,6 +38,19 @@ public class TouchTests {
 		Engine.Run(1);
 		Assert.Equal(Vector3.zero, level.leftStick.InputDirection);
 		Assert.False(level.leftStick.touched);
+
+		// At the quarter step of a 1170 high screen a drag scales by 1170/292, not by a whole 4.
+		level = Play.Quiet(() => {
+			SystemInfo.deviceType = DeviceType.Handheld;
+			PlayerPrefs.SetInt("ScreenWidth", 2532);
+			PlayerPrefs.SetInt("ScreenHeight", 1170);
+			PlayerPrefs.SetInt("PresentResolution", 2);
+		});
+		Engine.touches = new[] { Finger(1, 500, 200, TouchPhase.Began) };
+		Engine.Run(1);
+		Engine.touches = new[] { Finger(1, 500, 150, TouchPhase.Moved) };
+		Engine.Run(1);
+		Assert.Equal(5f * 1170 / 292, level.rightStick.tempDir.x, 3);
 	}
 
 	[Fact]
