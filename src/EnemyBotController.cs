@@ -119,8 +119,6 @@ public class EnemyBotController : MonoBehaviour {
 					}
 				}
 
-			} else {
-				canShoot = false;
 			}
 		}
 

@@ -30,6 +30,7 @@ public class TurretMuzzleRay : MonoBehaviour {
 	void FixedUpdate () {
 		shootTime += 40f * Time.deltaTime;
 		forward = transform.forward;
+		// The flash stays visible only between a shot and the next physics step.
 		MuzzleFlash.transform.GetComponent<UnityEngine.UI.Image> ().enabled = false;
 		//--Raycast that hits player
 		if (Physics.Raycast (transform.position, forward, out hit, 100f)) {
@@ -45,9 +46,6 @@ public class TurretMuzzleRay : MonoBehaviour {
 					hit.transform.GetComponent<PlayerController>().shooter = this.gameObject;
 
 					shootTime = 0f;
-				} else {
-					// The flash stays visible only between a shot and the next physics step.
-					MuzzleFlash.transform.GetComponent<UnityEngine.UI.Image> ().enabled = false;
 				}
 				// Recoil cross-fades on every step the ray sees the player, whether or not a shot
 				// fired.
