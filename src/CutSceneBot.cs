@@ -105,7 +105,7 @@ public class CutSceneBot : MonoBehaviour {
     }
     private void CanShoot() {
         // If the ray hits nothing within 100 units, canShoot keeps its previous value.
-        if (Physics.Raycast(transform.GetChild(0).transform.position, frd, out hit, 100)) {
+        if (Physics.Raycast(transform.GetChild(0).position, frd, out hit, 100)) {
             if (hit.transform.tag == "Player") {
                 if (Health > 0) {
                     canShoot = true;

@@ -57,7 +57,7 @@ public class EnemyBotController : MonoBehaviour {
 		anim.SetBool ("HeadShot", headShot);
 		anim.SetBool ("Hit", Bhit);
 		//--Ray start position
-		rayStartPos = new Vector3 (transform.GetChild (0).transform.position.x, transform.GetChild (0).transform.position.y, transform.GetChild (0).transform.position.z);
+		rayStartPos = transform.GetChild (0).position;
 		//--
 		if (Bhit) {
 			// Hit is a one-frame pulse: it reaches the animator this frame and is cleared for the

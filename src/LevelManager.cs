@@ -383,15 +383,15 @@ public class LevelManager : MonoBehaviour
 		sensitivitySlider = pauseMenu.transform.GetChild(6).GetChild(1).GetChild(0).GetComponent<Slider>();
 		// The saved sensitivity is twice the slider value. SensitivityValueChanged multiplies by 2
 		// again when saving.
-		sensitivitySlider.GetComponent<Slider>().value = PlayerPrefs.GetFloat("Sensitivity", 1f) / 2.0f;  
-		sensitivitySlider.GetComponent<Slider>().onValueChanged.AddListener((float f)=>
+		sensitivitySlider.value = PlayerPrefs.GetFloat("Sensitivity", 1f) / 2.0f;  
+		sensitivitySlider.onValueChanged.AddListener((float f)=>
 			{
 				SensitivityValueChanged();
 			});
 
 		aimingSensitivity = pauseMenu.transform.GetChild(6).GetChild(9).GetChild(0).GetComponent<Slider>();
-		aimingSensitivity.GetComponent<Slider>().value = PlayerPrefs.GetFloat("AimingSensitivity", 0.5f);  
-		aimingSensitivity.GetComponent<Slider>().onValueChanged.AddListener((float f)=>
+		aimingSensitivity.value = PlayerPrefs.GetFloat("AimingSensitivity", 0.5f);  
+		aimingSensitivity.onValueChanged.AddListener((float f)=>
 			{
 				AimingSensitivityValueChanged();
 			});
@@ -407,7 +407,7 @@ public class LevelManager : MonoBehaviour
 		// The saved volume is the slider value divided by 50, so a saved 1 shows as 50 on the
 		// slider. The listener volume is given the saved value.
 		soundSlider.value = PlayerPrefs.GetFloat("Volume", 1f) * 50;
-		AudioListener.volume = soundSlider.GetComponent<Slider>().value/50f;
+		AudioListener.volume = soundSlider.value/50f;
 		soundSlider.onValueChanged.AddListener((float f)=>
 			{
 				SoundVolumeChanged();
@@ -807,8 +807,8 @@ public class LevelManager : MonoBehaviour
 			// Otherwise nothing but the shot and kill totals is saved.
 			if(playerController.Health > 0)
 			{
-				finishScreen.transform.GetChild(0).transform.GetComponent<Text>().text = "Passed";
-				finishScreen.transform.GetChild(1).transform.GetChild(0).GetComponent<Text>().text = (Score - tempScore).ToString();
+				finishScreen.transform.GetChild(0).GetComponent<Text>().text = "Passed";
+				finishScreen.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = (Score - tempScore).ToString();
 
 			
 				PlayerPrefs.SetInt("Score", Score);
@@ -916,8 +916,8 @@ public class LevelManager : MonoBehaviour
 			}
 			else
 			{
-				finishScreen.transform.GetChild(0).transform.GetComponent<Text>().text = "Failed";
-				finishScreen.transform.GetChild(1).transform.GetChild(0).GetComponent<Text>().text = 0.ToString();
+				finishScreen.transform.GetChild(0).GetComponent<Text>().text = "Failed";
+				finishScreen.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = 0.ToString();
 				finishScreen.transform.GetChild(8).GetChild(1).GetChild(2).GetComponent<Text>().text = 0.ToString();
 				finishScreen.transform.GetChild(8).GetChild(6).GetChild(2).GetComponent<Text>().text = 0.ToString() + "%";
 			}
@@ -1009,7 +1009,7 @@ public class LevelManager : MonoBehaviour
 	/// </summary>
 	public void SensitivityValueChanged()
 	{
-		PlayerPrefs.SetFloat("Sensitivity", sensitivitySlider.GetComponent<Slider>().value*2);
+		PlayerPrefs.SetFloat("Sensitivity", sensitivitySlider.value*2);
 		// The shared sensitivity is read back from the saved value, giving twice the slider value.
 		Movement.mouseSensitivity = PlayerPrefs.GetFloat("Sensitivity", 1f);
 		FreeCameraJoy.sensitivity = PlayerPrefs.GetFloat("Sensitivity", 1f);
@@ -1017,7 +1017,7 @@ public class LevelManager : MonoBehaviour
 
 	public void AimingSensitivityValueChanged()
 	{
-		PlayerPrefs.SetFloat("AimingSensitivity", aimingSensitivity.GetComponent<Slider>().value);
+		PlayerPrefs.SetFloat("AimingSensitivity", aimingSensitivity.value);
 		Movement.aimingSensitivity = PlayerPrefs.GetFloat("AimingSensitivity");
 		FreeCameraJoy.aimingSentive = PlayerPrefs.GetFloat("AimingSensitivity");
 	}
@@ -1031,7 +1031,7 @@ public class LevelManager : MonoBehaviour
 	public void SoundVolumeChanged()
 	{
 		PlayerPrefs.SetFloat("Volume", soundSlider.value/50f);
-		AudioListener.volume = soundSlider.GetComponent<Slider>().value/50f;
+		AudioListener.volume = soundSlider.value/50f;
 	}
 
 	public void OnQualityChanged()

@@ -9,11 +9,11 @@ public class LockCheck : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (movable.movingBarTrigger == false) {
-			transform.GetChild (0).transform.gameObject.gameObject.SetActive (true);
-			transform.GetChild (1).transform.gameObject.gameObject.SetActive (false);
+			transform.GetChild (0).gameObject.SetActive (true);
+			transform.GetChild (1).gameObject.SetActive (false);
 		} else {
-			transform.GetChild (1).transform.gameObject.gameObject.SetActive (true);
-			transform.GetChild (0).transform.gameObject.gameObject.SetActive (false);
+			transform.GetChild (1).gameObject.SetActive (true);
+			transform.GetChild (0).gameObject.SetActive (false);
 		}
 	}
 }

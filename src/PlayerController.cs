@@ -74,10 +74,10 @@ public class PlayerController : MonoBehaviour {
 		    	alpha.a = Mathf.Lerp (alpha.a, 0f, 0.05f);
 		    	
 		    }
-		    transform.GetChild(0).transform.GetChild(0).transform.LookAt(shooter.transform);
+		    transform.GetChild(0).GetChild(0).LookAt(shooter.transform);
 		    // The grandchild is aimed at the shooter, and its yaw is negated to turn the flat
 		    // on-screen pointer.
-		    Pointer.localEulerAngles = new Vector3(0,0,-transform.GetChild(0).transform.GetChild(0).transform.localEulerAngles.y);
+		    Pointer.localEulerAngles = new Vector3(0,0,-transform.GetChild(0).GetChild(0).localEulerAngles.y);
 		}
 		else
 		{

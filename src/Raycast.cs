@@ -261,7 +261,7 @@ public class Raycast : MonoBehaviour {
         }
 
         //position reset
-        initPosition = transform.GetChild(0).transform.localPosition;
+        initPosition = transform.GetChild(0).localPosition;
 
         //Anim
         RecoilAnimController.GetComponent<Animation>()["CompoundBowRecoil"].speed = 1.3f;
@@ -291,7 +291,7 @@ public class Raycast : MonoBehaviour {
         // px.
         hitAlphaTime -= Time.deltaTime;
 
-        if (ironSight.GetComponent<IronSights>().pressed == false)
+        if (ironSight.pressed == false)
         {
             if (hitAlphaTime > 0.9)
             {
@@ -504,7 +504,7 @@ public class Raycast : MonoBehaviour {
                             if (WeaponNo == 1)
                             {
                                 shoot();
-                                if (ironSight.GetComponent<IronSights>().pressed == false)
+                                if (ironSight.pressed == false)
                                 {
                                     bulletTrail.Play();
                                 }
@@ -553,7 +553,7 @@ public class Raycast : MonoBehaviour {
                                         muzzleFlash.Play();
 
                                     }
-                                    if (ironSight.GetComponent<IronSights>().pressed == false)
+                                    if (ironSight.pressed == false)
                                     {
                                         bulletTrail.Play();
 
@@ -607,7 +607,7 @@ public class Raycast : MonoBehaviour {
                             if (WeaponNo == 1)
                             {
                                 shoot();
-                                if (ironSight.GetComponent<IronSights>().pressed == false)
+                                if (ironSight.pressed == false)
                                 {
                                     bulletTrail.Play();
                                 }
@@ -650,7 +650,7 @@ public class Raycast : MonoBehaviour {
                                         main.startRotation = Random.Range(0, 360);
                                         muzzleFlash.Play();
                                     }
-                                    if (ironSight.GetComponent<IronSights>().pressed == false)
+                                    if (ironSight.pressed == false)
                                     {
                                         bulletTrail.Play();
                                     }
@@ -794,16 +794,16 @@ public class Raycast : MonoBehaviour {
                 hit.transform.GetComponent<EnemyAI>().Health -= damage;
                 hitAlphaTime = 1;
                 bulletHolePar = Instantiate(bulletHole, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().renderMesh = false;
+                bulletHolePar.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
+                bulletHolePar.GetComponent<AutoDestroy>().renderMesh = false;
             }
             else if (hit.transform.tag == "Button")
             {
                 hit.transform.parent.GetComponent<MovableScript>().triggered = true;
                 levelManager.Score += 10;
                 bulletHolePar = Instantiate(bulletHole, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().renderMesh = false;
+                bulletHolePar.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
+                bulletHolePar.GetComponent<AutoDestroy>().renderMesh = false;
             }
 
             else if (hit.transform.tag == "EnemyBot")
@@ -822,8 +822,8 @@ public class Raycast : MonoBehaviour {
                 }
 
                 bulletHolePar = Instantiate(bulletHole, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().renderMesh = false;
+                bulletHolePar.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
+                bulletHolePar.GetComponent<AutoDestroy>().renderMesh = false;
             }
             else if (hit.transform.tag == "EnemyBotHead")
             {
@@ -841,32 +841,32 @@ public class Raycast : MonoBehaviour {
                 hit.transform.root.GetComponent<EnemyBotController>().Health -= damage * 100;
                 hitAlphaTime = 1;
                 bulletHolePar = Instantiate(bulletHole, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().renderMesh = false;
+                bulletHolePar.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
+                bulletHolePar.GetComponent<AutoDestroy>().renderMesh = false;
             }
             else if (hit.transform.tag == "Laser")
             {
                 hit.transform.GetChild(0).GetComponent<LaserDraw>().canShoot = false;
                 levelManager.Score += 10;
                 bulletHolePar = Instantiate(bulletHole, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().renderMesh = false;
+                bulletHolePar.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
+                bulletHolePar.GetComponent<AutoDestroy>().renderMesh = false;
             }
             else if (hit.transform.tag == "Turret")
             {
                 hit.transform.parent.GetComponent<TurretController>().health -= damage;
                 hitAlphaTime = 1;
                 bulletHolePar = Instantiate(bulletHole, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().renderMesh = false;
+                bulletHolePar.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
+                bulletHolePar.GetComponent<AutoDestroy>().renderMesh = false;
             }
             else if (hit.transform.tag == "Turret2")
             {
                 hit.transform.GetComponent<TestTurretController>().health -= damage;
                 hitAlphaTime = 1;
                 bulletHolePar = Instantiate(bulletHole, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().renderMesh = false;
+                bulletHolePar.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
+                bulletHolePar.GetComponent<AutoDestroy>().renderMesh = false;
             }
             else if (hit.transform.tag == "WeightDoorButton")
             {
@@ -894,8 +894,8 @@ public class Raycast : MonoBehaviour {
 
 
                 bulletHolePar = Instantiate(bulletHole, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().renderMesh = false;
+                bulletHolePar.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
+                bulletHolePar.GetComponent<AutoDestroy>().renderMesh = false;
             }
 
             else if (hit.transform.tag == "KeepShootDoor")
@@ -905,8 +905,8 @@ public class Raycast : MonoBehaviour {
                 // The door's shot state lasts until one second after the latest hit.
                 hit.transform.parent.GetComponent<MovableScript>().count = Time.time + 1;
                 bulletHolePar = Instantiate(bulletHole, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().renderMesh = false;
+                bulletHolePar.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
+                bulletHolePar.GetComponent<AutoDestroy>().renderMesh = false;
             }
 
             else if (hit.transform.tag == "Zombie")
@@ -944,8 +944,8 @@ public class Raycast : MonoBehaviour {
                 // Only untagged surfaces get a visible hole mesh. Holes on targets above are
                 // parented with renderMesh false.
                 bulletHolePar = Instantiate(bulletHole, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
-                bulletHolePar.gameObject.GetComponent<AutoDestroy>().renderMesh = true;
+                bulletHolePar.GetComponent<AutoDestroy>().parentObject = hit.transform.gameObject;
+                bulletHolePar.GetComponent<AutoDestroy>().renderMesh = true;
             }
 
 
@@ -973,7 +973,7 @@ public class Raycast : MonoBehaviour {
     {
         RecoilController();
         // The crosshair is hidden while reloading or aiming down the sights.
-        if(Reloading.Reloading || ironSight.GetComponent<IronSights>().pressed)
+        if(Reloading.Reloading || ironSight.pressed)
         {
             CrossHair.SetActive(false);
         }
@@ -983,7 +983,7 @@ public class Raycast : MonoBehaviour {
         }
         if(QualitySettings.GetQualityLevel() > 2)
         {
-            if (ironSight.GetComponent<IronSights>().pressed)
+            if (ironSight.pressed)
             {
                 Camera.main.GetComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>().intensity = Mathf.Lerp(Camera.main.GetComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>().intensity, 0.4f, 0.2F);
                 Camera.main.GetComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>().blur = Mathf.Lerp(Camera.main.GetComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>().blur, 0.8f, 0.2F);
@@ -1028,7 +1028,7 @@ public class Raycast : MonoBehaviour {
                 }
             }
         }
-        if (ironSight.GetComponent<IronSights>().pressed)
+        if (ironSight.pressed)
         {
             freeCameraJoy.sensitivityMultiplier = (int)Mathf.Lerp(freeCameraJoy.sensitivityMultiplier, 50, 0.5f);
         }
@@ -1044,9 +1044,9 @@ public class Raycast : MonoBehaviour {
             // Guns 6 and 8 cannot aim down the sights. The flag is forced off every frame.
             if (WeaponNo == 2)
             {
-                if (ironSight.GetComponent<IronSights>().pressed)
+                if (ironSight.pressed)
                 {
-                    ironSight.GetComponent<IronSights>().pressed = false;
+                    ironSight.pressed = false;
                 }
             }
 
@@ -1226,13 +1226,13 @@ public class Raycast : MonoBehaviour {
 
         if (WeaponNo == 1)
         {
-            transform.GetChild(0).transform.localPosition = new Vector3(0.161f, -0.07f, -0.115f);
+            transform.GetChild(0).localPosition = new Vector3(0.161f, -0.07f, -0.115f);
             Gun2.SetActive(false);
             Gun1.SetActive(true);
         }
         else
         {
-            transform.GetChild(0).transform.localPosition = initPosition;
+            transform.GetChild(0).localPosition = initPosition;
             Gun2.SetActive(true);
             Gun1.SetActive(false);
         }
