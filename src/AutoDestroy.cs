@@ -36,7 +36,7 @@ public class AutoDestroy : MonoBehaviour {
 				Destroy (transform.GetChild (0).gameObject.GetComponent< Renderer>());
 				transform.GetChild (1).gameObject.SetActive (false);
 			} else {
-				transform.GetChild (0).gameObject.GetComponent<MeshRenderer> ().enabled = true;;
+				transform.GetChild (0).gameObject.GetComponent<MeshRenderer> ().enabled = true;
 				if (player.GetComponent<Movement> ().PresentWeapon == 6 && player.GetComponent<Movement> ().magSize.WeaponNo != 1) {
 					transform.GetChild (1).gameObject.SetActive (true);
 				}

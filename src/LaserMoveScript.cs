@@ -19,17 +19,14 @@ public class LaserMoveScript : MonoBehaviour
 	
 	void FixedUpdate()
 	{
-        Vector3 l = transform.localPosition;
 		// The turn points 3 and 0 sit inside the targets 4 and -1, so movement reverses before it
 		// reaches either target.
-		if (l.y > 3f)
+		if (transform.localPosition.y > 3f)
 		{
 			moveUp = false;
 		}
 	
-        Vector3 t = transform.localPosition;
-        
-		if (t.y < 0f)
+		if (transform.localPosition.y < 0f)
 		{
 			moveUp = true;
 		}

@@ -132,7 +132,7 @@ public class PlayerController : MonoBehaviour {
 		{
 			camBlur.enabled = true;
 			// This eases toward Health/100 by 20% per frame; at 50 health the target is 0.5.
-			camBlur.blurSize = Mathf.Lerp(camBlur.blurSize, Health * 1f / 100f, 0.2f);
+			camBlur.blurSize = Mathf.Lerp(camBlur.blurSize, Health / 100f, 0.2f);
 		}
 		else
 			if (camBlur!=null)
@@ -141,7 +141,7 @@ public class PlayerController : MonoBehaviour {
 		}
 		// Tint alpha grows with damage: at 30 health it is 0.7, and at 10 health it is capped at
 		// 0.8.
-		HUDLimit = Mathf.Clamp(1 - (Health * 1f) / 100, 0f, 0.8f);
+		HUDLimit = Mathf.Clamp(1 - Health / 100f, 0f, 0.8f);
 		RedBlood.a = HUDLimit;
 		HealthHUD.GetComponent<Image>().color = RedBlood;
 

@@ -75,7 +75,7 @@ public class TestTurretController : MonoBehaviour {
 		//--Give randomrotation 
 		var particleMain = muzzle.transform.GetChild(0).GetComponent<ParticleSystem> ().main;
 		// Each frame gives the muzzle's child particles a random start rotation from 0 to 179.
-		particleMain.startRotation = (float)Random.Range (0, 180);
+		particleMain.startRotation = Random.Range (0, 180);
 		//--
 
 		//--Awake the turret if player is in it's range
@@ -84,10 +84,9 @@ public class TestTurretController : MonoBehaviour {
 		}
 		//--
 		//--
-		AnimatorStateInfo flags = anim.GetCurrentAnimatorStateInfo (0);
 		// The head only tracks the player in the recoil and no-shoot states, so it holds still
 		// while waking.
-		if (flags.IsName("TurretRecoil") ||(anim.GetCurrentAnimatorStateInfo(0).IsName("NoShoot"))) {//--rotate head towards player while recoiling or not shooting
+		if (anim.GetCurrentAnimatorStateInfo(0).IsName("TurretRecoil") ||(anim.GetCurrentAnimatorStateInfo(0).IsName("NoShoot"))) {//--rotate head towards player while recoiling or not shooting
 			//Quaternion to LookRotation which is from head to player
 			Quaternion lookRotation = Quaternion.LookRotation (player.transform.position - head.transform.position);
 			//--Rotate turret: From current rotation to lookRotation value, 9f is our speed

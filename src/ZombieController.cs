@@ -78,8 +78,7 @@ public class ZombieController : MonoBehaviour {
 			//--while alive rotate towards player
 			transform.LookAt (Player.transform);
 			//--
-			AnimatorStateInfo stateInfo1 = anim.GetCurrentAnimatorStateInfo(0);
-			if (stateInfo1.IsName("zombie_attack")) {
+			if (anim.GetCurrentAnimatorStateInfo(0).IsName("zombie_attack")) {
 				anim.speed = 1;
 				if (attack) {
 					// Entering an attack from walking starts a 1 s wind-up before the first hit.
@@ -95,12 +94,10 @@ public class ZombieController : MonoBehaviour {
 			}
 
 
-			AnimatorStateInfo stateInfo2 = anim.GetCurrentAnimatorStateInfo(0);
-			if (stateInfo2.IsName("walk_forward")) {
+			if (anim.GetCurrentAnimatorStateInfo(0).IsName("walk_forward")) {
 				attack = true;
 			}
-			AnimatorStateInfo stateInfo3 = anim.GetCurrentAnimatorStateInfo(0);
-			if (stateInfo3.IsName("head_shot")) {
+			if (anim.GetCurrentAnimatorStateInfo(0).IsName("head_shot")) {
 				anim.speed = 1.4f;
 			}
 			if (anim.GetCurrentAnimatorStateInfo(0).IsName("zombie_dying")) {
