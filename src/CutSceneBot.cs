@@ -61,8 +61,8 @@ public class CutSceneBot : MonoBehaviour {
             weight += Mathf.Lerp(0, 1, Time.deltaTime);
         }
 
-        var sga = muzzle.transform.GetChild(0).GetComponent<ParticleSystem>().main;
-        sga.startRotation = Random.Range(0, 359);
+        var particleMain = muzzle.transform.GetChild(0).GetComponent<ParticleSystem>().main;
+        particleMain.startRotation = Random.Range(0, 359);
         // At 45 units per second, the 6-unit threshold in CanShoot allows one shot about every
         // 0.13 seconds.
         shootTime += 45 * Time.deltaTime;

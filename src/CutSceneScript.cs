@@ -57,15 +57,15 @@ public class CutSceneScript : MonoBehaviour {
        if(cutSceneClose == 1f){
            SceneManager.LoadScene("MobileMessage");
        }
-        // check2 makes the shot happen once; setting Health to -1 lets CutSceneBot stop aiming and
-        // schedule its removal.
-        if(canShoot && check2) {
+        // shotReady makes the shot happen once; setting Health to -1 lets CutSceneBot stop aiming
+        // and schedule its removal.
+        if(canShoot && shotReady) {
             muzzlefire.Play();
             bulletTracer.Play();
             rayCast.GetComponents<AudioSource>()[1].Play();
             enemy.GetComponent<CutSceneBot>().Health = -1;
             canShoot = false;
-            check2 = false;
+            shotReady = false;
         }
         // Alpha drops by 0.25 per second from the frame after timer passes 1, reaching 0 after
         // about 4 seconds.
@@ -155,7 +155,7 @@ public class CutSceneScript : MonoBehaviour {
 
         }
     }
-    private bool check2 = true;
+    private bool shotReady = true;
     private bool smsSecondCheck = true;
 
     public void Skip() {

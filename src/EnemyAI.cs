@@ -22,7 +22,7 @@ public class EnemyAI : MonoBehaviour{
 	//--
 
 	//--True until enemy becomes functional
-	private bool alive = true;
+	private bool dormant = true;
 	//--
 	private AudioSource[] audios;
 	//--Enemy component, that we need to rotate
@@ -37,7 +37,7 @@ public class EnemyAI : MonoBehaviour{
 	//--
 	public GameObject Explosion;
 	private bool instExplosion;
-	private GameObject LevelManager;
+	private GameObject levelManager;
 
 	//--Properties
 	public float Health {
@@ -60,7 +60,7 @@ public class EnemyAI : MonoBehaviour{
 		initHealth = Health;
 		audios = GetComponents<AudioSource> ();
 		initPos = this.transform.position;
-		this.LevelManager = GameObject.Find ("LevelManager");
+		this.levelManager = GameObject.Find ("LevelManager");
 
 	}
 	//--
@@ -88,13 +88,13 @@ public class EnemyAI : MonoBehaviour{
 			//--While enemy stays in init area
 			if (Vector3.Distance (initPos, transform.position) < 30f) {
 				//--When player comes him in range or player attacks enemy enemy starts moving
-				if (Vector3.Distance (Player.position, transform.position) < 30f || Health < 500) {
+				if (Vector3.Distance (Player.position, transform.position) < 30f || Health < initHealth) {
 					if (!moveBack) {
 						//--Change animation when enemy becomes functional
-						if (alive && timer < 50f) {
+						if (dormant && timer < 50f) {
 							transform.GetChild (0).GetComponent<Animation> () ["Take 001"].wrapMode = WrapMode.Once;
 							transform.GetChild (0).GetComponent<Animation> ().Play ("Take 001");
-							alive = false;
+							dormant = false;
 							audios [0].Play ();
 						}
 
@@ -103,7 +103,7 @@ public class EnemyAI : MonoBehaviour{
 						timer += 0.1f;
 						//if enemyhad heading to a target give it a velocity
 						if (timer < 50f) {
-							transform.position += transform.forward * 3f * Time.deltaTime;
+							transform.position += transform.forward * Speed * Time.deltaTime;
 						}
 
 
@@ -147,9 +147,9 @@ public class EnemyAI : MonoBehaviour{
 			// call repeats.
 			if (instExplosion) {
 				Instantiate (Explosion, transform.position, transform.rotation);
-				this.LevelManager.GetComponent<LevelManager> ().Kills++;
-				this.LevelManager.GetComponent<LevelManager> ().Score += 200;
-				this.LevelManager.GetComponent<LevelManager> ().CreateKillCount (1, 200);
+				this.levelManager.GetComponent<LevelManager> ().Kills++;
+				this.levelManager.GetComponent<LevelManager> ().Score += 200;
+				this.levelManager.GetComponent<LevelManager> ().CreateKillCount (1, 200);
 				instExplosion = false;
 			}
 			//--Destroy gameObject

@@ -14,7 +14,7 @@ public class FreeCameraJoy : MonoBehaviour {
     public bool Button { get;set;}
     public FirePointer firePointer;
     private Touch[] touch;
-    private float pedi;
+    private float halfScreenWidth;
     public static float sensitivity;
     private Vector2 checkPos;
     public Vector3 tempDir;
@@ -32,7 +32,7 @@ public class FreeCameraJoy : MonoBehaviour {
     private LevelManager levelManager;
     public static int sensitivityMultiplierAd = 5;
     public static float aimingSentive;
-    public Quaternion tt {get;set;}
+    public Quaternion targetRotation {get;set;}
     void Start(){
         ironsightsPressed = false;
        levelManager = GameObject.Find("LevelManager").GetComponent<LevelManager>();
@@ -40,7 +40,7 @@ public class FreeCameraJoy : MonoBehaviour {
         ScreenHeight = PlayerPrefs.GetInt("ScreenHeight", Screen.height);
         tempDir = Vector3.zero;
         sensitivityMultiplier = 80;
-        pedi = Screen.width / 2;
+        halfScreenWidth = Screen.width / 2;
         sensitivity = PlayerPrefs.GetFloat("Sensitivity",1);
         aimingSentive = PlayerPrefs.GetFloat("AimingSensitivity",0.5f);
         Transperent.a = 0;
@@ -65,7 +65,7 @@ public class FreeCameraJoy : MonoBehaviour {
             touch = Input.touches;
             // Only touches in the Began phase start tracking, so a finger already down is ignored.
             for(int i = 1;i<= Input.touchCount;i++){
-                if(touch[i-1].position.x > pedi && touch[i-1].phase == TouchPhase.Began){
+                if(touch[i-1].position.x > halfScreenWidth && touch[i-1].phase == TouchPhase.Began){
                     initTouch = touch[i-1].position;
                     presentTouch = touch[i-1].fingerId;
                     newTouch = false;
@@ -93,9 +93,9 @@ public class FreeCameraJoy : MonoBehaviour {
                         // Deltas are taken from the previous frame's position, not the first
                         // touch.
                         initTouch = touch[i-1].position;
-                    tt = Quaternion.Euler(tempDir);
+                    targetRotation = Quaternion.Euler(tempDir);
                     // Moves halfway to the target each frame, smoothing the turn.
-                    Camera.main.transform.rotation = Quaternion.Lerp(Camera.main.transform.rotation,tt,0.5f);
+                    Camera.main.transform.rotation = Quaternion.Lerp(Camera.main.transform.rotation,targetRotation,0.5f);
                 }
                 if(touch[i-1].fingerId == presentTouch) {
                     // Frees the slot so the next right-half touch is taken.

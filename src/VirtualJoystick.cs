@@ -10,7 +10,7 @@ public class VirtualJoystick : MonoBehaviour {
 	private Image bgImage;
 	private Image joyStickImage;
 
-	private float pedi;
+	private float halfScreenWidth;
 
 	public Vector3 InputDirection {get; set;}
 
@@ -27,7 +27,7 @@ public class VirtualJoystick : MonoBehaviour {
 	void Start () {
 		// Only touches left of this x can start the stick; computed once in Start, so a later
 		// resolution change does not update it.
-		pedi = Screen.width / 2;
+		halfScreenWidth = Screen.width / 2;
 		bgImage = GetComponent<Image> ();
 		joyStickImage = transform.GetChild (0).GetComponent<Image>();
 		InputDirection = Vector3.zero;
@@ -46,7 +46,7 @@ public class VirtualJoystick : MonoBehaviour {
 			for (int i = 1; i <= Input.touchCount; i++) {
 				Vector2 fingerPos = touches [i - 1].position;
 			
-				if (fingerPos.x < pedi) {
+				if (fingerPos.x < halfScreenWidth) {
                     if(touches[i - 1].phase == TouchPhase.Began)
                     {
                         presentTouch = touches[i - 1].fingerId;
